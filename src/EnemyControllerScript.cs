@@ -272,6 +272,7 @@ public class EnemyControllerScript : CharacterScript {
 		if(!inCorutine)
 		{
 			//Targeting
+			tempDamage = 0;
 			if(currentActionPoints > 0)
 			{
 				AttackTargeter();

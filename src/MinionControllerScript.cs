@@ -239,9 +239,15 @@ public class MinionControllerScript : CharacterScript {
 			{
 				locationsTargeted.Clear();
 
+				tempTargetXLoc = targetXLoc;
+				tempTargetYLoc = targetYLoc;
+
 				numberPicked = Random.Range(1,5);
 			}
 		}
+
+		targetXLoc = tempTargetXLoc;
+		targetYLoc = tempTargetYLoc;
 	}
 
 	#endregion
