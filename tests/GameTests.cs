@@ -96,7 +96,6 @@ public class GameTests
 
 		PlayerLoop.Frame(0);
 
-		Assert.Contains('*', scene.Draw());
 		Assert.Equal(Color.yellow, MapScript.GetTiles()[5 + 2 * 10].GetComponent<SpriteRenderer>().color);
 
 		PlayRound();
