@@ -90,8 +90,6 @@ public class CharacterManagerScript : MonoBehaviour {
 	{
 		if (!isGameOver)
 		{
-			// The game over check still runs after isGameOver is set, so a character that stays
-			// dead or infected keeps triggering it every frame.
 			HandleTurns();
 
 			gameOverText.gameObject.SetActive(false);
@@ -101,8 +99,11 @@ public class CharacterManagerScript : MonoBehaviour {
 			gameOverText.gameObject.SetActive(true);
 		}
 
-		//Checks if any of the players should die
-		HandleGameOver();
+		//Checks if any of the players should die, until one has
+		if (!isGameOver)
+		{
+			HandleGameOver();
+		}
 	}
 
 	/// <summary>
@@ -301,8 +302,8 @@ public class CharacterManagerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs every frame; any character at 0 health or infected ends the game, and the coroutine
-	/// that loads the game over scene starts again on each frame it holds.
+	/// Runs every frame until the game is over; any character at 0 health or infected ends the game
+	/// and starts the coroutine that loads the game over scene.
 	/// </summary>
 	private void HandleGameOver()
 	{
@@ -340,6 +341,8 @@ public class CharacterManagerScript : MonoBehaviour {
 			}
 			else if(MapScript.GetCharacters()[i].GetIsInfected())
 			{
+				isGameOver = true;
+
 				GameObject minion = Instantiate(Resources.Load<GameObject>("Prefabs/Minion"));
 
 				minion.transform.position = MapScript.GetCharacters()[i].gameObject.transform.position;

@@ -282,17 +282,17 @@ public class CharacterScript : MonoBehaviour {
 			{
 				dam = 0;
 			}
-			else if(currentDodgePoints == 1 && number <= 25)
+			else if(currentDodgePoints == 1 && number < 25)
 			{
 				dam = 0;
 				Debug.Log("L1 Dodge");
 			}
-			else if(currentDodgePoints == 2 && number <= 33)
+			else if(currentDodgePoints == 2 && number < 33)
 			{
 				dam = 0;
 				Debug.Log("L2 Dodge");
 			}
-			else if(currentDodgePoints == 3 && number <= 50)
+			else if(currentDodgePoints == 3 && number < 50)
 			{
 				dam = 0;
 				Debug.Log("L3 Dodge");

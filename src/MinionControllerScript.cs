@@ -158,6 +158,8 @@ public class MinionControllerScript : CharacterScript {
 
 		bool locationOk = false;
 
+		HashSet<float> directionsRefused = new HashSet<float>();
+
 		int tempTargetXLoc = targetXLoc;
 		int tempTargetYLoc = targetYLoc;
 
@@ -232,6 +234,10 @@ public class MinionControllerScript : CharacterScript {
 				{	
 					locationOk = true;
 				}
+				else
+				{
+					currentActionPoints++;
+				}
 
 			}
 
@@ -241,6 +247,10 @@ public class MinionControllerScript : CharacterScript {
 
 				tempTargetXLoc = targetXLoc;
 				tempTargetYLoc = targetYLoc;
+
+				//With every direction refused, it stays on its tile
+				directionsRefused.Add(numberPicked);
+				locationOk = directionsRefused.Count == 4;
 
 				numberPicked = Random.Range(1,5);
 			}

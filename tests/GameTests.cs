@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -236,6 +237,38 @@ public class GameTests
 		Assert.Equal(Action.Wait, MapScript.GetCharacters()[2].GetCurrentAction());
 	}
 
+	[Fact]
+	public void NeutralStaysWhenBoxedInAndPaysNothingForATakenTile()
+	{
+		Layout(1, 1, 9, 8);
+		Place(MapScript.GetCharacters()[3], 8, 9);
+
+		CharacterScript neutral = MapScript.GetCharacters()[2];
+		neutral.StartTurn();
+
+		Assert.True(Task.Run(neutral.HandleActions).Wait(1000));
+		Assert.Equal(new Vector2(9, 9), neutral.GetCurrentLocation());
+		Assert.Equal(3, neutral.GetCurrentActionPoints());
+
+		Place(enemy, 5, 5);
+		neutral.StartTurn();
+
+		//The first pick is the taken tile on the left
+		int seed = 0;
+
+		do
+		{
+			UnityEngine.Random.InitState(++seed);
+		}
+		while(UnityEngine.Random.Range(1, 5) != 4);
+
+		UnityEngine.Random.InitState(seed);
+		neutral.HandleActions();
+
+		Assert.Equal(new Vector2(9, 8), neutral.GetCurrentLocation());
+		Assert.Equal(2, neutral.GetCurrentActionPoints());
+	}
+
 	[Theory]
 	[InlineData(0, GameState.PlayerDied)]
 	[InlineData(1, GameState.KilledEnemyWin)]
@@ -266,9 +299,12 @@ public class GameTests
 
 		Assert.False(enemy.gameObject.activeSelf);
 		Assert.Equal(GameState.InfectedEnemyWin, CharacterManagerScript.CurrentState);
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<MinionControllerScript>(), m => m.GetCharacterName() == "Minion" && m.transform.position == enemy.transform.position);
+		Frames(2, 1);
 
-		Frames(1, 2.5f);
+		Assert.Single(UnityEngine.Object.FindObjectsOfType<MinionControllerScript>(), m => m.GetCharacterName() == "Minion" && m.transform.position == enemy.transform.position);
+		Assert.Contains("GAME OVER", scene.Draw());
+
+		PlayerLoop.Frame(0.5f);
 
 		Assert.Equal("GameOverScreen", SceneManager.loadedScene);
 	}
