@@ -305,7 +305,7 @@ public class CharacterScript : MonoBehaviour {
 	public float GetHealthPercentage()
 	{
 		// Cast to float so the division does not truncate; 3 of 10 health gives 0.3.
-		return (float)currentHealth / (float)maxHealth;
+		return (float)currentHealth / maxHealth;
 	}
 
 	public virtual string GetCharacterName()
