@@ -97,7 +97,7 @@ public class GameTests
 
 		PlayerLoop.Frame(0);
 
-		Assert.Equal(Color.yellow, MapScript.GetTiles()[5 + 2 * 10].GetComponent<SpriteRenderer>().color);
+		Assert.Equal(Color.yellow, MapScript.GetTiles()[5 + 2 * MapScript.GetXTileCount()].GetComponent<SpriteRenderer>().color);
 
 		PlayRound();
 
@@ -274,7 +274,7 @@ public class GameTests
 	[InlineData(1, GameState.KilledEnemyWin)]
 	public void DeathEndsTheGameAndLoadsTheGameOverScreen(int character, GameState outcome)
 	{
-		MapScript.GetCharacters()[character].TakeDamage(10);
+		MapScript.GetCharacters()[character].TakeDamage(MapScript.GetCharacters()[character].GetMaxHealth());
 
 		Frames(2, 0);
 
